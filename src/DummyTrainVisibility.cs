@@ -1,0 +1,10 @@
+using Newtonsoft.Json;
+using UnityEngine;
+
+/// <summary>
+/// Left without members.
+/// </summary>
+public class DummyTrainVisibility : MonoBehaviour
+{
+
+}
