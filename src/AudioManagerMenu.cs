@@ -75,6 +75,6 @@ public class AudioManagerMenu : MonoBehaviour
                 s.source.rolloffMode = AudioRolloffMode.Linear;
             }
         }
-        
+        Play(music);
     }
 }

@@ -317,6 +317,61 @@ public partial class controls : MonoBehaviour, IDataPersistence {
 		}
 	}
 
+	bool horn_helper ()
+	{
+		ScreenMessages.SM.AddScreenMessage(LocalDictionary.dictionary["message_usehorn"], 0, 5);
+		return true;
+	}
+
+	/// <summary>
+	/// Once a second, until every wagon of the main train stands on the current target's path.
+	/// </summary>
+	IEnumerator check_last_wagon_in_target ()
+	{
+		while (!last_wagon_in_target)
+		{
+			last_wagon_in_target = pathanalizer.check_wagons_of_maintrain_is_on_station(currentTarget);
+			yield return time_check_delay;
+		}
+	}
+
+	IEnumerator use_map_shower ()
+	{
+		use_map_showed = true;
+		yield return new WaitForSeconds(5f);
+		ScreenMessages.SM.AddScreenMessage(LocalDictionary.dictionary["message_usemap"], 0, 5);
+	}
+
+	/// <summary>
+	/// Applies the current phase, then moves to the next one after its length: day and night last
+	/// 1/dayNightDuration s, sunset and sunrise 1/sunriseSunsetDuration s.
+	/// </summary>
+	IEnumerator TimeOfTheDayCoroutine ()
+	{
+		while (true)
+		{
+			SetTimeOfTheDay(timeOfDay);
+			SetMaterialsByTimeOfDay(timeOfDay, true);
+			yield return new WaitForSeconds(timeOfDay % 2 == 0 ? 1f / dayNightDuration : 1f / sunriseSunsetDuration);
+			timeOfDay = (timeOfDay + 1) % 4;
+		}
+	}
+
+	/// <summary>
+	/// Thunder every 20 to 60 s while sediments are on; none in winter.
+	/// </summary>
+	IEnumerator SedimentControl ()
+	{
+		while (true)
+		{
+			yield return new WaitForSeconds(Random.Range(20f, 60f));
+			if (season != 2)
+			{
+				audiomanager.Play_Positional_Sound(Random.Range(0, 2) == 0 ? audiomanager.thunder : audiomanager.thunder_long, maincamera.transform.position, audiomanager.max_main_sound_distance, 1f);
+			}
+		}
+	}
+
 	int targetNumSave = -1;
 
 	string targets_text = "";
@@ -586,4 +641,44 @@ public partial class controls : MonoBehaviour, IDataPersistence {
 	private string timerSecondsString = "00";
 	public bool use_different_wagon_color_multiplier_value = true;
 	public bool use_postprocess_value = true;
+
+	public static controls CTRL;
+	public bool keyboard_input_enabled;
+	public bool realistic_mode_value;
+	public bool simple_terrain_shader_value;
+	public bool loadedFromSave;
+	public float fxvolume_value = 1f;
+	public float musicvolume_value = 1f;
+	public float timer;
+	public float score;
+	public int night_mode_value;
+	public int z_depth_quality_value;
+	public Targets[] targets;
+	public TimeOfDayMaterial[] MaterialChangedByTimeofDay = new TimeOfDayMaterial[0];
+
+	bool freeplay, free_hunt_mode, allowAllPower, last_wagon_in_target, use_map_showed;
+	int sediment_mode_value, season, currentTarget, time_of_day_missions_value, timeOfDay, mission_complete_value, _Opacity, _Emission;
+	PathAnalizer pathanalizer;
+	MainTrain train;
+
+	AudioManager audiomanager;
+	ObjectsGenerator objgen;
+	Camera maincamera, Minimapcamera;
+	CanvasGroup transparent_interface, top_interface, dialog_interface;
+	RectTransform signalrect, door1rect, door2rect, dialog_btn1_rect;
+	Vector2 signalstartpos, signalendpos;
+	Vector3 door1startpos, door2startpos, door1endpos, door2endpos;
+	Image door_1_image, door_2_image, door_status_lamp, connect_status_lamp, disconnect_status_lamp, switch_rotation_image, follow_train_lamp, headlight_lamp, insidelight_lamp, insideLight_image, all_power_image, all_power_lamp, snowplow_image, snowplow_image_lamp, settings_lamp, fuel_slider_image, speed_shock_slider_progress_image, focus_image, cur_image_hl;
+	Image opened_door_image_hl, connect_image_hl, disconnect_image_hl, go_image_hl, reverse_image_hl, stop_image_hl, switch_image_hl, switch_rotation_image_hl, target_image_hl, camera_image_hl, horn_image_hl, map_image_hl, crane_image_hl, settings_image_hl, all_power_hl, snowplow_hl;
+	Color door_status_color, connect_status_color, disconnect_status_color, focus_color, hl_color;
+	Button banner, dialog_btn1, dialog_btn2, dialog_btn_close, dialog_v2_btn1, dialog_v2_btn2, dialog_v2_btn3, dialog_v2_btn_close, minimap_button_btn;
+	Text dialog_text, dialog_btn1_text, dialog_btn2_text, dialog_v2_text, dialog_v2_btn1_text, dialog_v2_btn2_text, dialog_v2_btn3_text, txt_use_zoom, minimap_button_text;
+	GameObject dialog_panel, dialog_panel_v2, minimapCamera, minimapTarget, minimapFreetrainDisplayTarget, minimapBackground, minimapMainTrain, minimapMap, minimap_button, settings_parent, messagesPanel, savePanel, returnobj, fuel_parent, recover_parent;
+	BoxCollider dialog_interface_box_collider;
+	CameraMinimap camMinimap;
+	Slider fuel_slider, recover_slider, speed_shock_slider;
+	CameraControl cameracontrol;
+	Signal_Arrow_on_screen signal_arrow_on_screen;
+	Signal_Arrow sarrow;
+	Light dirLight;
 }

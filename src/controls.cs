@@ -630,4 +630,128 @@ public partial class controls : MonoBehaviour, IDataPersistence
         }
     }
 
+    void Start()
+    {
+        pathanalizer = GameObject.Find("path").GetComponent<PathAnalizer>();
+        train = objgen.maintrain;
+        if (!freeplay)
+        {
+            StartCoroutine(mission_auto_help());
+            StartCoroutine(Highlight_Button("target"));
+        }
+        else if (free_hunt_mode)
+        {
+            StartCoroutine(freehunt_help());
+        }
+        else
+        {
+            StartCoroutine(sequence_help());
+        }
+        StartCoroutine(horn_help());
+    }
+
+    void Update()
+    {
+        timer += Time.deltaTime;
+    }
+
+    /// <summary>
+    /// The user settings behind the *_value fields; bools are stored as 0/1.
+    /// </summary>
+    void LoadUserPrefs()
+    {
+        fxvolume_value = PlayerPrefs.GetFloat(fxvolume, 1f);
+        musicvolume_value = PlayerPrefs.GetFloat(musicvolume, 1f);
+        simple_terrain_shader_value = PlayerPrefs.GetInt(simple_terrain_shader, simple_terrain_shader_value ? 1 : 0) == 1;
+        realistic_mode_value = PlayerPrefs.GetInt(realistic_mode, realistic_mode_value ? 1 : 0) == 1;
+        use_different_wagon_color_multiplier_value = PlayerPrefs.GetInt(use_different_wagon_color_multiplier, use_different_wagon_color_multiplier_value ? 1 : 0) == 1;
+        use_postprocess_value = PlayerPrefs.GetInt(use_postprocess, use_postprocess_value ? 1 : 0) == 1;
+        mission_complete_value = PlayerPrefs.GetInt(mission_complete, mission_complete_value);
+        time_of_day_missions_value = PlayerPrefs.GetInt(time_of_day_missions, time_of_day_missions_value);
+        z_depth_quality_value = PlayerPrefs.GetInt(z_depth_quality, z_depth_quality_value);
+        if (!freeplay)
+        {
+            sediment_mode_value = PlayerPrefs.GetInt(sediment_missions, sediment_mode_value);
+        }
+    }
+
+    public void BannerAction()
+    {
+        banner.gameObject.SetActive(false);
+        Advertisment.AD.HideBanner();
+    }
+
+    public void close_dialog_window()
+    {
+        dialog_panel.SetActive(false);
+    }
+
+    public void close_dialog_window_v2()
+    {
+        dialog_panel_v2.SetActive(false);
+    }
+
+    void SetTimeOfTheDay(int t)
+    {
+        dirLight.intensity = timeOfDaySettingsArray[t].lightIntensity;
+        dirLight.color = timeOfDaySettingsArray[t].lightColor;
+        RenderSettings.ambientLight = timeOfDaySettingsArray[t].environmentColor;
+        RenderSettings.fogColor = timeOfDaySettingsArray[t].fogColor;
+    }
+
+    /// <summary>
+    /// Opacity (paramToChangeType 0) or emission (1) scaled by the phase. With switchOnOff the
+    /// lamps that switch are lit only in their phases: timeCheckType 0 all but day, 1 night only.
+    /// </summary>
+    void SetMaterialsByTimeOfDay(int t, bool switchOnOff)
+    {
+        float mult = timeOfDaySettingsArray[t].materialOpacityMultiplier;
+        foreach (TimeOfDayMaterial m in MaterialChangedByTimeofDay)
+        {
+            float k = mult;
+            if (m.needToSwitchOnOff)
+            {
+                if (!switchOnOff)
+                {
+                    continue;
+                }
+                if (!(m.timeCheckType == 0 ? t != 0 : t == 2))
+                {
+                    k = 0f;
+                }
+            }
+            if (m.paramToChangeType == 0)
+            {
+                m.material.SetFloat(_Opacity, m.Opacity * k);
+            }
+            else
+            {
+                m.material.SetColor(_Emission, m.Emission * k);
+            }
+        }
+    }
+
+    public void LoadData(ref GameData data)
+    {
+        loadedVersion = data.version;
+        targetNumSave = data.currentTarget;
+        currentTarget = data.currentTarget;
+        timeOfDay = data.timeOfDay;
+        // Awake leaves these to the save when a game is loaded.
+        if (night_mode_value == 3)
+        {
+            StartCoroutine(TimeOfTheDayCoroutine());
+        }
+        if (sediment_mode_value == 1)
+        {
+            StartCoroutine(SedimentControl());
+        }
+    }
+
+    public void SaveData(ref GameData data)
+    {
+        data.currentTarget = currentTarget;
+        data.timeOfDay = timeOfDay;
+        data.version = PlayerPrefs.GetFloat("Version");
+    }
 }

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class DisableFarObjects : MonoBehaviour
+{
+    public float unit;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class FreeTrain : MonoBehaviour
+{
+    public bool base_train;
+}

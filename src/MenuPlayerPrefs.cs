@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class MenuPlayerPrefs : MonoBehaviour
+{
+    public float musicvolume_value;
+
+    void Awake()
+    {
+        musicvolume_value = PlayerPrefs.GetFloat("MusicVolume", 1f);
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Signal_Arrow_on_screen : MonoBehaviour
+{
+    public float target_dist;
+}

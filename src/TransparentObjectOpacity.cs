@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TransparentObjectOpacity : MonoBehaviour
+{
+    public Vector3 pos;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Water : MonoBehaviour
+{
+    public Material mat;
+}

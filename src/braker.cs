@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class braker : MonoBehaviour
+{
+    public int nearpoint;
+}
