@@ -81,6 +81,7 @@ public static class Scenes
         og.Main_train_name = "train_electro";
         og.Material_sufix = "_summer";
         Add<AudioManager>("AudioManager");
+        Add<Advertisment>("Advertisment");
         Track(Add<PathAnalizer>("path"));
         Camera cam = Add<Camera>("Main Camera");
         cam.tag = "MainCamera";
@@ -130,6 +131,7 @@ public static class Scenes
     {
         GameObject canvas = UI("Canvas", null);
         canvas.AddComponent<Canvas>();
+        canvas.AddComponent<ScreenMessages>();
         UI("Banner", canvas).AddComponent<Button>();
         GameObject dialog = UI("Panel_Dialog", canvas);
         dialog.AddComponent<CanvasGroup>();

@@ -25,6 +25,14 @@ public abstract class World
         Frames(Mathf.CeilToInt(s / Dt));
     }
 
+    // Loads a game scene and runs frames until the level is loaded and input is on.
+    protected static controls Level(string scene)
+    {
+        SceneManager.LoadScene(scene);
+        for (int i = 0; i < 300 && !controls.CTRL.keyboard_input_enabled; i++) Host.Step(Dt);
+        return controls.CTRL;
+    }
+
     protected static T Find<T>(string name) where T : Component
     {
         return GameObject.Find(name).GetComponent<T>();
