@@ -34,17 +34,17 @@ public class train : MonoBehaviour
 
 
         // Walks back from the target vertex until a vertex lies at least the given distance away;
-        // no bound stops the index going below zero.
-        for (i = 1; Vector3.Magnitude(pos - vertices[cur - i]) < use_dist; i++) { }
+        // below zero the index wraps round to the last vertex, as the loop does.
+        for (i = 1; Vector3.Magnitude(pos - vertices[(cur - i + vertices.Length) % vertices.Length]) < use_dist; i++) { }
 
 
-        curSeg = cur - i;
+        curSeg = (cur - i + vertices.Length) % vertices.Length;
 
 
 
         // If that vertex is the one just before the target, the point is placed straight back
         // along the line towards it.
-        if (curSeg == cur - 1)
+        if (i == 1)
 
         {
 
@@ -62,9 +62,9 @@ public class train : MonoBehaviour
 
             float a = Vector3.Magnitude(vertices[curSeg] - pos);
 
-            float b = Vector3.Magnitude(vertices[curSeg + 1] - pos);
+            float b = Vector3.Magnitude(vertices[(curSeg + 1) % vertices.Length] - pos);
 
-            float h = Vector3.Magnitude(vertices[curSeg + 1] - vertices[curSeg]);
+            float h = Vector3.Magnitude(vertices[(curSeg + 1) % vertices.Length] - vertices[curSeg]);
 
             // Scales the length of the segment by the difference between the two vertex distances
             // to place the point along the segment.
@@ -82,7 +82,7 @@ public class train : MonoBehaviour
 
             
 
-            position = vertices[curSeg + 1] + m * Vector3.Normalize(vertices[curSeg] - vertices[curSeg + 1]);
+            position = vertices[(curSeg + 1) % vertices.Length] + m * Vector3.Normalize(vertices[curSeg] - vertices[(curSeg + 1) % vertices.Length]);
 
 
 
