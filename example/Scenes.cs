@@ -125,6 +125,34 @@ public static class Scenes
         Obj("FUEL_PARENT");
         Obj("RECOVER_PARENT");
         Canvas();
+        Components();
+    }
+
+    // The small components (J12): cars and a runner on the "path" prefab's mesh, a turret on
+    // the lead car aiming at the runner, a highlight line, the FPS label, focus image and tap log.
+    static void Components()
+    {
+        GameObject.Find("Canvas").AddComponent<FPSDisplay>();
+        GameObject.Find("Image_BUTTON_FOCUS").AddComponent<FocusImageSize>();
+        GameObject.Find("Main Camera").AddComponent<touch>();
+        LineRenderer line = Add<LineRenderer>("path_highlight");
+        line.sharedMaterial = new Material((Shader)null) { name = "path_highlight" };
+        line.sharedMaterial.SetColor("_TintColor", new Color(1f, 0.8f, 0f, 0.5f));
+        line.gameObject.AddComponent<path_highlight>();
+        trainFBX runner = Add<trainFBX>("runner");
+        runner.speed = 15f;
+        train car = Add<train>("lead_car");
+        car.speed = 10f;
+        car.second_axis_distance = 8f;
+        car.gameObject.AddComponent<BoxCollider>().size = new Vector3(3, 4, 14);
+        train follower = Add<train>("follow_car");
+        follower.parent = car.gameObject;
+        follower.first_axis_distance = 15f;
+        follower.second_axis_distance = 8f;
+        Bashnya turret = Add<Bashnya>("bashnya", car.gameObject);
+        turret.transform.localPosition = new Vector3(0f, 3f, 0f);
+        turret.LookTo = runner.transform;
+        turret.tc_to_check = new[] { car.gameObject.AddComponent<TrainCollisionMain>() };
     }
 
     static void Canvas()
@@ -288,5 +316,14 @@ public static class Scenes
         }
         Host.RegisterPrefab("level_1_scheme", Obj("level_1_scheme"));
         Host.RegisterPrefab("DepthCamera", Add<Camera>("DepthCamera").gameObject);
+
+        // the track's line: 48 vertices round the loop of the "path" points
+        Vector3[] v = new Vector3[48];
+        for (int i = 0; i < v.Length; i++) v[i] = new Vector3(60f + 50f * Mathf.Cos(i * 2f * Mathf.PI / 48), 0f, 60f + 50f * Mathf.Sin(i * 2f * Mathf.PI / 48));
+        Mesh mesh = new Mesh { name = "path", vertices = v };
+        GameObject path = Obj("path");
+        path.AddComponent<MeshFilter>().sharedMesh = mesh;
+        Obj("default", path).AddComponent<MeshFilter>().sharedMesh = mesh;
+        Host.RegisterPrefab("path", path);
     }
 }
