@@ -19,7 +19,9 @@ public static class Program
         Console.WriteLine($"frame {Host.Frame}: main menu; music {(music.isPlaying ? "playing" : "silent")} at volume {music.volume:0.00}");
 
         // The menu's freeplay choice, as the game's menu leaves it
-        Scenes.Freeplay("sequence_1", 1);
+        Freeplay_link link = Scenes.Freeplay("sequence_1", 1);
+        link.time_of_day = 3; // cycling
+        link.sediment = 1;
         SceneManager.LoadScene("level_1");
         controls ctrl = controls.CTRL;
         for (int i = 0; i < 600 && !ctrl.keyboard_input_enabled; i++) Host.Step(Step);
@@ -31,5 +33,7 @@ public static class Program
         ObjectsGenerator og = objects.GetComponent<ObjectsGenerator>();
         Console.WriteLine($"frame {Host.Frame}: time {Time.time:0.0} s; main train start point {og.Main_train_start_point} of ({string.Join(", ", og.Main_train_start_points)}), increment {og.Main_train_start_increment}; targets: " +
             string.Join("; ", ctrl.targets.Select(t => $"type {t.type} station {t.station} path {t.path}")));
+        Light sun = GameObject.Find("Directional Light").GetComponent<Light>();
+        Console.WriteLine($"frame {Host.Frame}: time of day cycling, phase {ctrl.timeOfDay} (0 day, 1 sunset, 2 night, 3 sunrise); light {sun.intensity:0.00} RGB({sun.color.r:0.00}, {sun.color.g:0.00}, {sun.color.b:0.00})");
     }
 }

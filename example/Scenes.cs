@@ -74,7 +74,13 @@ public static class Scenes
     static void Game(bool freeplay)
     {
         // controls awakes before ObjectsGenerator, as the script execution order has it
-        Add<controls>("Interface Camera");
+        // the inspector's time-of-day materials: a lamp lit but by day, glass opacity, windows'
+        // glow, and the water prefab's material (an asset kept between scenes), which uses depth
+        Add<controls>("Interface Camera").MaterialChangedByTimeofDay = new[] {
+            new controls.TimeOfDayMaterial(new Material((Shader)null) { name = "lamp" }, true, 1, 0f, new Color(1f, 0.9f, 0.6f), 0),
+            new controls.TimeOfDayMaterial(new Material((Shader)null) { name = "glass" }, false, 0, 1f, Color.black, 0),
+            new controls.TimeOfDayMaterial(new Material((Shader)null) { name = "windows" }, false, 1, 0f, new Color(1f, 0.8f, 0.5f), 0),
+            new controls.TimeOfDayMaterial(Prefab("water").GetComponent<Renderer>().sharedMaterial, false, 0, 0.8f, Color.black, 0) { usesDepth = true } };
         ObjectsGenerator og = Add<ObjectsGenerator>("objects");
         og.gameObject.AddComponent<DisableFarObjects>().unit = 100f;
         og.Level_name = "level_1";

@@ -652,12 +652,13 @@ public partial class controls : MonoBehaviour, IDataPersistence {
 	public float timer;
 	public float score;
 	public int night_mode_value;
+	public int timeOfDay;
 	public int z_depth_quality_value;
 	public Targets[] targets;
 	public TimeOfDayMaterial[] MaterialChangedByTimeofDay = new TimeOfDayMaterial[0];
 
 	bool freeplay, free_hunt_mode, allowAllPower, last_wagon_in_target, use_map_showed;
-	int sediment_mode_value, season, currentTarget, time_of_day_missions_value, timeOfDay, mission_complete_value, _Opacity, _Emission;
+	int sediment_mode_value, season, currentTarget, time_of_day_missions_value, mission_complete_value, _Opacity, _Emission;
 	PathAnalizer pathanalizer;
 	MainTrain train;
 

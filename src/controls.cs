@@ -709,16 +709,9 @@ public partial class controls : MonoBehaviour, IDataPersistence
         foreach (TimeOfDayMaterial m in MaterialChangedByTimeofDay)
         {
             float k = mult;
-            if (m.needToSwitchOnOff)
+            if (m.needToSwitchOnOff && switchOnOff && !(m.timeCheckType == 0 ? t != 0 : t == 2))
             {
-                if (!switchOnOff)
-                {
-                    continue;
-                }
-                if (!(m.timeCheckType == 0 ? t != 0 : t == 2))
-                {
-                    k = 0f;
-                }
+                k = 0f;
             }
             if (m.paramToChangeType == 0)
             {
