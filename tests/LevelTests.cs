@@ -11,7 +11,7 @@ public class LevelTests : World
         Scenes.Freeplay("sequence_1", 2);
         SceneManager.LoadScene("level_1");
         Assert.Equal(0f, Time.timeScale);
-        controls ctrl = Level("level_1");
+        controls ctrl = Loaded();
 
         Transform objects = GameObject.Find("objects").transform;
         // x is negated: the file's -150 stands at 150, in cell 1x0

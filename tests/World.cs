@@ -29,6 +29,11 @@ public abstract class World
     protected static controls Level(string scene)
     {
         SceneManager.LoadScene(scene);
+        return Loaded();
+    }
+
+    protected static controls Loaded()
+    {
         for (int i = 0; i < 300 && !controls.CTRL.keyboard_input_enabled; i++) Host.Step(Dt);
         return controls.CTRL;
     }
