@@ -3,10 +3,12 @@ using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 public static class Program
 {
     const float Step = 1f / 30f;
+    static string shown = "";
 
     public static void Main()
     {
@@ -22,14 +24,25 @@ public static class Program
         Scenes.Freeplay("sequence_1", 1);
         SceneManager.LoadScene("level_1");
         controls ctrl = controls.CTRL;
-        for (int i = 0; i < 600 && !ctrl.keyboard_input_enabled; i++) Host.Step(Step);
+        for (int i = 0; i < 600 && !ctrl.keyboard_input_enabled; i++) Tick();
         Transform objects = GameObject.Find("objects").transform;
         int placed = objects.GetComponentsInChildren<Transform>(true).Count(t => t.parent != null && t.parent.parent == objects);
         int signals = objects.GetComponentsInChildren<semaphore>(true).Length;
         Console.WriteLine($"frame {Host.Frame}: level_1 loaded: {placed} objects in {objects.childCount} cells, {signals} signals; time scale {Time.timeScale}, input {(ctrl.keyboard_input_enabled ? "on" : "off")}");
-        for (int i = 0; i < 90; i++) Host.Step(Step);
+        for (int i = 0; i < 90; i++) Tick();
         ObjectsGenerator og = objects.GetComponent<ObjectsGenerator>();
         Console.WriteLine($"frame {Host.Frame}: time {Time.time:0.0} s; main train start point {og.Main_train_start_point} of ({string.Join(", ", og.Main_train_start_points)}), increment {og.Main_train_start_increment}; targets: " +
             string.Join("; ", ctrl.targets.Select(t => $"type {t.type} station {t.station} path {t.path}")));
+        for (int i = 0; i < 400; i++) Tick();
+
+        // A frame that logs the on-screen message when it changes
+        void Tick()
+        {
+            Host.Step(Step);
+            GameObject panel = GameObject.Find("Canvas").transform.Find("Panel_Messages").gameObject;
+            string now = panel.activeSelf ? panel.GetComponentInChildren<Text>(true).text : "";
+            if (now != shown) Console.WriteLine($"frame {Host.Frame}: " + (now == "" ? "messages hidden" : "on screen: " + now));
+            shown = now;
+        }
     }
 }

@@ -23,6 +23,8 @@ public static class Scenes
         Host.RegisterScene("main_menu", Menu);
         Host.RegisterScene("mission_1", () => Game(false));
         Host.RegisterScene("level_1", () => Game(true));
+        // a mission whose first target is type 1 (take the target wagons to station 1)
+        Host.RegisterScene("mission_2", () => Game(false));
         Prefabs();
     }
 
