@@ -94,8 +94,9 @@ public static class Scenes
         {
             DummyTrainGenerator_v2 g = Add<DummyTrainGenerator_v2>("DummyTrainGenerator");
             g.trains = new DummyTrainGenerator_v2.TrainToGen[] { new DummyTrainGenerator_v2.TrainToGen { obj = Prefab("prefab/dummy_electro"), quantity = 2 }, new DummyTrainGenerator_v2.TrainToGen { obj = Prefab("prefab/dummy_diesel"), quantity = 2 } };
-            g.service_trains = new DummyTrainGenerator_v2.TrainToGen[0];
-            g.seed = 3;
+            // a service train too, so lower densities show it is held back
+            g.service_trains = new DummyTrainGenerator_v2.TrainToGen[] { new DummyTrainGenerator_v2.TrainToGen { obj = Prefab("prefab/dummy_service"), quantity = 50 } };
+            g.seed = 4; // draws a plain slot for an electric train, which must move on to power
             g.points_in_main_line = 40;
         }
         else
