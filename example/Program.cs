@@ -38,6 +38,8 @@ public static class Program
         Console.WriteLine($"frame {Host.Frame}: FPS label \"{Host.GuiText}\" (version, frames a second)");
         Light sun = GameObject.Find("Directional Light").GetComponent<Light>();
         Console.WriteLine($"frame {Host.Frame}: time of day cycling, phase {ctrl.timeOfDay} (0 day, 1 sunset, 2 night, 3 sunrise); light {sun.intensity:0.00} RGB({sun.color.r:0.00}, {sun.color.g:0.00}, {sun.color.b:0.00})");
+        DummyTrain[] ai = UnityEngine.Object.FindObjectsOfType<DummyTrain>();
+        Console.WriteLine($"frame {Host.Frame}: {ai.Length} AI trains made: " + string.Join(", ", ai.Select(t => $"{t.sourceName} at point {t.start_cur}")));
         for (int i = 0; i < 400; i++) Tick();
 
         // A frame that logs the on-screen message when it changes
