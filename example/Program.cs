@@ -31,5 +31,12 @@ public static class Program
         ObjectsGenerator og = objects.GetComponent<ObjectsGenerator>();
         Console.WriteLine($"frame {Host.Frame}: time {Time.time:0.0} s; main train start point {og.Main_train_start_point} of ({string.Join(", ", og.Main_train_start_points)}), increment {og.Main_train_start_increment}; targets: " +
             string.Join("; ", ctrl.targets.Select(t => $"type {t.type} station {t.station} path {t.path}")));
+
+        // The lights' colours as the scripts set them, named by the scripts' own colour fields
+        string Lit(MonoBehaviour m, Component c) { var b = new MaterialPropertyBlock(); c.GetComponent<Renderer>().GetPropertyBlock(b); Color col = b.GetColor("_Color"); return m.GetType().GetFields().FirstOrDefault(f => col.Equals(f.GetValue(m)))?.Name.Substring(6) ?? "unlit"; }
+        switch_detect sd = GameObject.Find("switch_indicator").GetComponent<switch_detect>();
+        Transform fwd = sd.transform.GetChild(0).GetChild(0), turn = sd.transform.GetChild(0).GetChild(1);
+        Console.WriteLine($"frame {Host.Frame}: signals " + string.Join(", ", objects.GetComponentsInChildren<semaphore>().OrderBy(s => s.block).Select(s => $"block {s.block} {Lit(s, s.light.transform)}")) +
+            $"; switch indicator: forward {Lit(sd, fwd)}, turn {Lit(sd, turn)}, {(fwd.localScale.z > turn.localScale.z ? "forward" : "turn")} enlarged, no-electricity warning {(GameObject.Find("no_electricity") ? "on" : "off")}");
     }
 }

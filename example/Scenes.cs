@@ -115,6 +115,7 @@ public static class Scenes
         Obj("Positional_sound_0", Obj("Positional_sounds"));
         Obj("Main_train_sound");
         Obj("no_electricity");
+        SwitchIndicator();
         Obj("return_in_menu_link");
         Add<Camera>("Camera_minimap").gameObject.AddComponent<CameraMinimap>();
         Obj("minimap_target");
@@ -197,6 +198,23 @@ public static class Scenes
         // branch, forward paths, turn paths, extra turn path, power flag
         pa.switches = new int[] { 0, 1, 3, 2, 4, -1, 0, 1, 1, 3, 2, 4, -1, 4 };
         pa.switch_info = new int[] { 0, 1, 3, 2, 4, -1, 0 };
+    }
+
+    // The indicator of the main train's next switch; its trigger lies on the switch at point 8.
+    static void SwitchIndicator()
+    {
+        GameObject g = Box("switch_indicator", null, new Vector3(4, 4, 4), true);
+        g.transform.position = GameObject.Find("path").GetComponent<PathAnalizer>().points[8];
+        GameObject branches = Obj("branches", g);
+        foreach (string b in new[] { "forward", "turn" }) Obj(b, branches).AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
+        switch_detect sd = g.AddComponent<switch_detect>();
+        sd.color_red_on = new Color(1f, 0f, 0f);
+        sd.color_yellow_on = new Color(1f, 0.8f, 0f);
+        sd.color_green_on = new Color(0f, 1f, 0f);
+        sd.color_red_on_dark = new Color(0.4f, 0f, 0f);
+        sd.color_yellow_on_dark = new Color(0.4f, 0.3f, 0f);
+        sd.color_green_on_dark = new Color(0f, 0.4f, 0f);
+        sd.color_red_blocked = new Color(0.5f, 0f, 0.5f);
     }
 
     static GameObject Prefab(string path)
