@@ -40,6 +40,13 @@ public static class Program
         Console.WriteLine($"frame {Host.Frame}: time of day cycling, phase {ctrl.timeOfDay} (0 day, 1 sunset, 2 night, 3 sunrise); light {sun.intensity:0.00} RGB({sun.color.r:0.00}, {sun.color.g:0.00}, {sun.color.b:0.00})");
         DummyTrain[] ai = UnityEngine.Object.FindObjectsOfType<DummyTrain>();
         Console.WriteLine($"frame {Host.Frame}: {ai.Length} AI trains made: " + string.Join(", ", ai.Select(t => $"{t.sourceName} at point {t.start_cur}")));
+
+        // The lights' colours as the scripts set them, named by the scripts' own colour fields
+        string Lit(MonoBehaviour m, Component c) { var b = new MaterialPropertyBlock(); c.GetComponent<Renderer>().GetPropertyBlock(b); Color col = b.GetColor("_Color"); return m.GetType().GetFields().FirstOrDefault(f => col.Equals(f.GetValue(m)))?.Name.Substring(6) ?? "unlit"; }
+        switch_detect sd = GameObject.Find("switch_indicator").GetComponent<switch_detect>();
+        Transform fwd = sd.transform.GetChild(0).GetChild(0), turn = sd.transform.GetChild(0).GetChild(1);
+        Console.WriteLine($"frame {Host.Frame}: signals " + string.Join(", ", objects.GetComponentsInChildren<semaphore>().OrderBy(s => s.block).Select(s => $"block {s.block} {Lit(s, s.light.transform)}")) +
+            $"; switch indicator: forward {Lit(sd, fwd)}, turn {Lit(sd, turn)}, {(fwd.localScale.z > turn.localScale.z ? "forward" : "turn")} enlarged, no-electricity warning {(GameObject.Find("no_electricity") ? "on" : "off")}");
         for (int i = 0; i < 400; i++) Tick();
 
         // A frame that logs the on-screen message when it changes
