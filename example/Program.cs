@@ -31,5 +31,8 @@ public static class Program
         ObjectsGenerator og = objects.GetComponent<ObjectsGenerator>();
         Console.WriteLine($"frame {Host.Frame}: time {Time.time:0.0} s; main train start point {og.Main_train_start_point} of ({string.Join(", ", og.Main_train_start_points)}), increment {og.Main_train_start_increment}; targets: " +
             string.Join("; ", ctrl.targets.Select(t => $"type {t.type} station {t.station} path {t.path}")));
+        string Loops(Component c) => string.Join(", ", c.GetComponentsInChildren<AudioSource>().Where(s => s.loop && s.isPlaying).Select(s => s.clip.name));
+        Console.WriteLine($"frame {Host.Frame}: sound: {Loops(AudioManager.AM)}; main train: {Loops(GameObject.Find("Main_train_sound").transform)}; blockers: {string.Join(", ", GameObject.Find("tupiki").GetComponentsInChildren<Blocker>().Where(b => b.audiosource.isPlaying).Select(b => b.name))}; AI trains near: " +
+            string.Join("; ", UnityEngine.Object.FindObjectsOfType<DummyTrain>().Where(d => d.near_main_status).Select(d => $"{d.name} ({Loops(d)})")));
     }
 }

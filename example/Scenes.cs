@@ -90,6 +90,7 @@ public static class Scenes
         GameObject tupiki = Obj("tupiki");
         Add<Blocker>("blocker_1", tupiki).path = 4;
         Add<Blocker>("blocker_2", tupiki).path = 2;
+        Add<Blocker>("blocker_3", tupiki).gameObject.SetActive(false); // switched off: no loop
         if (freeplay)
         {
             DummyTrainGenerator_v2 g = Add<DummyTrainGenerator_v2>("DummyTrainGenerator");

@@ -72,7 +72,7 @@ public class LevelTests : World
     {
         Scenes.Freeplay("sequence_1", 0);
         SceneManager.LoadScene("level_1");
-        Assert.All(GameObject.Find("tupiki").GetComponentsInChildren<Blocker>(true), b => Assert.Equal(0.2f, b.propability));
+        Assert.All(GameObject.Find("tupiki").GetComponentsInChildren<Blocker>(), b => Assert.Equal(0.2f, b.propability));
     }
 
     [Fact]
