@@ -47,6 +47,9 @@ public static class Program
         Transform fwd = sd.transform.GetChild(0).GetChild(0), turn = sd.transform.GetChild(0).GetChild(1);
         Console.WriteLine($"frame {Host.Frame}: signals " + string.Join(", ", objects.GetComponentsInChildren<semaphore>().OrderBy(s => s.block).Select(s => $"block {s.block} {Lit(s, s.light.transform)}")) +
             $"; switch indicator: forward {Lit(sd, fwd)}, turn {Lit(sd, turn)}, {(fwd.localScale.z > turn.localScale.z ? "forward" : "turn")} enlarged, no-electricity warning {(GameObject.Find("no_electricity") ? "on" : "off")}");
+        string Loops(Component c) => string.Join(", ", c.GetComponentsInChildren<AudioSource>().Where(s => s.loop && s.isPlaying).Select(s => s.clip.name));
+        Console.WriteLine($"frame {Host.Frame}: sound: {Loops(AudioManager.AM)}; main train: {Loops(GameObject.Find("Main_train_sound").transform)}; blockers: {string.Join(", ", GameObject.Find("tupiki").GetComponentsInChildren<Blocker>().Where(b => b.audiosource.isPlaying).Select(b => b.name))}; AI trains near: " +
+            string.Join("; ", UnityEngine.Object.FindObjectsOfType<DummyTrain>().Where(d => d.near_main_status).Select(d => $"{d.name} ({Loops(d)})")));
         for (int i = 0; i < 400; i++) Tick();
 
         // A frame that logs the on-screen message when it changes
