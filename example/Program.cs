@@ -31,5 +31,7 @@ public static class Program
         ObjectsGenerator og = objects.GetComponent<ObjectsGenerator>();
         Console.WriteLine($"frame {Host.Frame}: time {Time.time:0.0} s; main train start point {og.Main_train_start_point} of ({string.Join(", ", og.Main_train_start_points)}), increment {og.Main_train_start_increment}; targets: " +
             string.Join("; ", ctrl.targets.Select(t => $"type {t.type} station {t.station} path {t.path}")));
+        ElectricShock[] poles = UnityEngine.Object.FindObjectsOfType<ElectricShock>(true);
+        Console.WriteLine($"frame {Host.Frame}: {poles.Length} electric poles placed, {poles.Count(p => p.gameObject.activeSelf)} shown");
     }
 }

@@ -90,6 +90,9 @@ public static class Scenes
         GameObject tupiki = Obj("tupiki");
         Add<Blocker>("blocker_1", tupiki).path = 4;
         Add<Blocker>("blocker_2", tupiki).path = 2;
+        ElectricShockGenerator poles = Add<ElectricShockGenerator>("ElectricShockGenerator");
+        poles.obj = Prefab("prefab/electric_pole");
+        poles.quantity = 4;
         if (freeplay)
         {
             DummyTrainGenerator_v2 g = Add<DummyTrainGenerator_v2>("DummyTrainGenerator");
@@ -229,6 +232,9 @@ public static class Scenes
         mt.wagon = new GameObject[] { Box("wagon_0", train, new Vector3(3, 4, 14)), Box("wagon_1", train, new Vector3(3, 4, 14)) };
         mt.wagon[0].AddComponent<TrainCollisionMain>();
         mt.wagon[1].AddComponent<TrainCollisionMain>();
+        // the wagons stand behind the locomotive, so a pole under it meets its collider alone
+        mt.wagon[0].transform.localPosition = new Vector3(0, 0, -18);
+        mt.wagon[1].transform.localPosition = new Vector3(0, 0, -34);
         mt.Real_wagon_count = 2;
         Host.RegisterPrefab("train_electro", train);
 
@@ -286,6 +292,15 @@ public static class Scenes
             tile.AddComponent<MeshRenderer>();
             Host.RegisterPrefab("terrain/level_1/terrain" + cell, tile);
         }
+        // an electric pole: the animated sprite, and the model shown instead of it for Is_Chinese
+        GameObject pole = Obj("electric_pole");
+        pole.AddComponent<ElectricShock>();
+        BoxCollider zone = pole.AddComponent<BoxCollider>();
+        zone.size = new Vector3(2, 8, 2);
+        zone.isTrigger = true;
+        Obj("sprite", pole).AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null) { name = "electric_shock" };
+        Obj("model", pole).AddComponent<MeshRenderer>();
+        Host.RegisterPrefab("prefab/electric_pole", pole);
         Host.RegisterPrefab("level_1_scheme", Obj("level_1_scheme"));
         Host.RegisterPrefab("DepthCamera", Add<Camera>("DepthCamera").gameObject);
     }

@@ -37,6 +37,8 @@ public class Object
         World.Root((target as GameObject) ?? ((Component)target).gameObject).scene = World.Kept;
     public static T[] FindObjectsOfType<T>() where T : Object =>
         World.objects.Where(g => !g.destroyed && g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
+    public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object =>
+        World.objects.Where(g => !g.destroyed && (includeInactive || g.activeInHierarchy)).SelectMany(g => g.components.OfType<T>()).ToArray();
 }
 
 public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
