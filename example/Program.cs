@@ -50,6 +50,8 @@ public static class Program
         string Loops(Component c) => string.Join(", ", c.GetComponentsInChildren<AudioSource>().Where(s => s.loop && s.isPlaying).Select(s => s.clip.name));
         Console.WriteLine($"frame {Host.Frame}: sound: {Loops(AudioManager.AM)}; main train: {Loops(GameObject.Find("Main_train_sound").transform)}; blockers: {string.Join(", ", GameObject.Find("tupiki").GetComponentsInChildren<Blocker>().Where(b => b.audiosource.isPlaying).Select(b => b.name))}; AI trains near: " +
             string.Join("; ", UnityEngine.Object.FindObjectsOfType<DummyTrain>().Where(d => d.near_main_status).Select(d => $"{d.name} ({Loops(d)})")));
+        ElectricShock[] poles = UnityEngine.Object.FindObjectsOfType<ElectricShock>(true);
+        Console.WriteLine($"frame {Host.Frame}: {poles.Length} electric poles placed, {poles.Count(p => p.gameObject.activeSelf)} shown");
         for (int i = 0; i < 400; i++) Tick();
 
         // A frame that logs the on-screen message when it changes
