@@ -16,7 +16,9 @@ public class HintTests : World
     {
         GameObject train = GameObject.Find("train");
         train.transform.position = PathAnalizer.PA.points[point];
-        return train.GetComponent<MainTrain>();
+        MainTrain mt = train.GetComponent<MainTrain>();
+        foreach (GameObject w in mt.wagon) w.transform.position = train.transform.position;
+        return mt;
     }
 
     // The messages shown during s seconds, in order.

@@ -10,9 +10,11 @@ public class PoleTests : World
         return Object.FindObjectsOfType<ElectricShock>(true).OrderBy(p => p.name).ToArray();
     }
 
-    // Moves the main train onto the pole and runs the frame of the trigger.
+    // Moves the main train away, then onto the pole, and runs the frame of the trigger.
     static void Touch(ElectricShock pole)
     {
+        GameObject.Find("train").transform.position = new Vector3(0, 1000, 0);
+        Frames(1);
         GameObject.Find("train").transform.position = pole.transform.position;
         Frames(1);
     }

@@ -59,5 +59,5 @@ public class TrainTests : World
         Assert.All(trains.Where(t => t.is_electric), t => Assert.True(PathAnalizer.PA.electricity[t.start_cur] > 0.5f));
     }
 
-    static FieldInfo Field(string name) => typeof(controls).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
+    static FieldInfo Field(string name) => typeof(controls).GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
 }
