@@ -5,7 +5,7 @@ using Xunit;
 public class SoundTests : World
 {
     static AudioManager am => AudioManager.AM;
-    static AudioSource Main(int i) => am.sounds[i].source;
+    static AudioSource Source(int i) => am.sounds[i].source;
 
     static MainTrain Train()
     {
@@ -18,25 +18,25 @@ public class SoundTests : World
     public void The_main_train_drives_its_loops_while_music_ambient_and_blockers_play()
     {
         MainTrain t = Train();
-        Assert.True(Main(am.music).isPlaying && Main(am.ambient).isPlaying);
+        Assert.True(Source(am.music).isPlaying && Source(am.ambient).isPlaying);
         Assert.True(Find<Blocker>("blocker_1").audiosource.isPlaying);
         Assert.Null(GameObject.Find("tupiki").transform.Find("blocker_3").GetComponent<AudioSource>());
 
         t.speed = 50f;
         t.engine_force_mult = 1f;
         Frames(15);
-        Assert.Equal(0.5f, Main(am.main_engine_source).volume, 2);
-        Assert.Equal(1f, Main(am.main_engine_source).pitch, 3);
-        Assert.Equal(0f, Main(am.main_idle_source).volume);
-        Assert.Equal(0.72f, Main(am.main_rail_knock).volume, 3);
-        Assert.Equal(0.965f, Main(am.main_rail_knock).pitch, 3);
+        Assert.Equal(0.5f, Source(am.main_engine_source).volume, 2);
+        Assert.Equal(1f, Source(am.main_engine_source).pitch, 3);
+        Assert.Equal(0f, Source(am.main_idle_source).volume);
+        Assert.Equal(0.72f, Source(am.main_rail_knock).volume, 3);
+        Assert.Equal(0.965f, Source(am.main_rail_knock).pitch, 3);
     }
 
     [Fact]
     public void The_brake_starts_and_stops_only_on_a_jump_over_0_8()
     {
         MainTrain t = Train();
-        AudioSource brake = Main(am.main_brake_source);
+        AudioSource brake = Source(am.main_brake_source);
         foreach (var (force, playing) in new[] { (0.5f, false), (1f, true), (0.5f, true), (0f, false) })
         {
             t.brake_force_mult = force;
@@ -52,10 +52,10 @@ public class SoundTests : World
         (t.speed, t.engine_force_mult, t.brake_force_mult) = (9f, 1f, 1f);
         Frames(30);
         int[] loops = { am.main_engine_source, am.main_engine_source_secondary, am.main_idle_source, am.main_noise_source, am.main_brake_source, am.main_rail_knock };
-        float[] before = loops.Select(i => Main(i).volume).ToArray();
+        float[] before = loops.Select(i => Source(i).volume).ToArray();
         t.crash_brake_force = 1f;
         Frames(1);
-        Assert.All(loops.Select((i, k) => Main(i).volume < before[k]), Assert.True);
+        Assert.All(loops.Select((i, k) => Source(i).volume < before[k]), Assert.True);
     }
 
     [Fact]
@@ -96,7 +96,7 @@ public class SoundTests : World
     {
         PlayerPrefs.SetFloat("MusicVolume", 0.05f);
         Train();
-        Assert.False(Main(am.music).isPlaying);
-        Assert.True(Main(am.ambient).isPlaying);
+        Assert.False(Source(am.music).isPlaying);
+        Assert.True(Source(am.ambient).isPlaying);
     }
 }
