@@ -41,12 +41,10 @@ public static class Program
         DummyTrain[] ai = UnityEngine.Object.FindObjectsOfType<DummyTrain>();
         Console.WriteLine($"frame {Host.Frame}: {ai.Length} AI trains made: " + string.Join(", ", ai.Select(t => $"{t.sourceName} at point {t.start_cur}")));
 
-        // The lights' colours as the scripts set them, named by the scripts' own colour fields
-        string Lit(MonoBehaviour m, Component c) { var b = new MaterialPropertyBlock(); c.GetComponent<Renderer>().GetPropertyBlock(b); Color col = b.GetColor("_Color"); return m.GetType().GetFields().FirstOrDefault(f => col.Equals(f.GetValue(m)))?.Name.Substring(6) ?? "unlit"; }
         switch_detect sd = GameObject.Find("switch_indicator").GetComponent<switch_detect>();
         Transform fwd = sd.transform.GetChild(0).GetChild(0), turn = sd.transform.GetChild(0).GetChild(1);
-        Console.WriteLine($"frame {Host.Frame}: signals " + string.Join(", ", objects.GetComponentsInChildren<semaphore>().OrderBy(s => s.block).Select(s => $"block {s.block} {Lit(s, s.light.transform)}")) +
-            $"; switch indicator: forward {Lit(sd, fwd)}, turn {Lit(sd, turn)}, {(fwd.localScale.z > turn.localScale.z ? "forward" : "turn")} enlarged, no-electricity warning {(GameObject.Find("no_electricity") ? "on" : "off")}");
+        Console.WriteLine($"frame {Host.Frame}: signals " + string.Join(", ", objects.GetComponentsInChildren<semaphore>().OrderBy(s => s.block).Select(s => $"block {s.block} {Scenes.Lit(s, s.light.transform)}")) +
+            $"; switch indicator: forward {Scenes.Lit(sd, fwd)}, turn {Scenes.Lit(sd, turn)}, {(fwd.localScale.z > turn.localScale.z ? "forward" : "turn")} enlarged, no-electricity warning {(GameObject.Find("no_electricity") ? "on" : "off")}");
         string Loops(Component c) => string.Join(", ", c.GetComponentsInChildren<AudioSource>().Where(s => s.loop && s.isPlaying).Select(s => s.clip.name));
         Console.WriteLine($"frame {Host.Frame}: sound: {Loops(AudioManager.AM)}; main train: {Loops(GameObject.Find("Main_train_sound").transform)}; blockers: {string.Join(", ", GameObject.Find("tupiki").GetComponentsInChildren<Blocker>().Where(b => b.audiosource.isPlaying).Select(b => b.name))}; AI trains near: " +
             string.Join("; ", UnityEngine.Object.FindObjectsOfType<DummyTrain>().Where(d => d.near_main_status).Select(d => $"{d.name} ({Loops(d)})")));

@@ -1,6 +1,7 @@
 // The host's part: what the Unity editor would hold for these scripts. It registers the scenes'
 // builders and the prefabs (engine assets, not written as files) with the engine stand-in.
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -256,6 +257,16 @@ public static class Scenes
         sd.color_yellow_on_dark = new Color(0.4f, 0.3f, 0f);
         sd.color_green_on_dark = new Color(0f, 0.4f, 0f);
         sd.color_red_blocked = new Color(0.5f, 0f, 0.5f);
+    }
+
+    // A light's colour as a script set it in its renderer's property block, named by the
+    // script's own colour field that holds it ("red_on", "green_on_dark"...).
+    public static string Lit(MonoBehaviour m, Component c)
+    {
+        MaterialPropertyBlock b = new MaterialPropertyBlock();
+        c.GetComponent<Renderer>().GetPropertyBlock(b);
+        Color col = b.GetColor("_Color");
+        return m.GetType().GetFields().FirstOrDefault(f => col.Equals(f.GetValue(m)))?.Name.Substring(6) ?? "unlit";
     }
 
     static GameObject Prefab(string path)

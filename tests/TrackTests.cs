@@ -7,15 +7,6 @@ public class TrackTests : World
 {
     static PathAnalizer PA => PathAnalizer.PA;
 
-    // The light's colour by the script's colour field that holds it ("red_on", "green_on_dark"...).
-    static string Lit(MonoBehaviour m, Component c)
-    {
-        var b = new MaterialPropertyBlock();
-        c.GetComponent<Renderer>().GetPropertyBlock(b);
-        Color col = b.GetColor("_Color");
-        return m.GetType().GetFields().FirstOrDefault(f => col.Equals(f.GetValue(m)))?.Name.Substring(6);
-    }
-
     static semaphore Signal(int block)
     {
         return GameObject.Find("objects").GetComponentsInChildren<semaphore>().First(s => s.block == block);
@@ -25,7 +16,7 @@ public class TrackTests : World
     static string After(semaphore s)
     {
         Seconds(0.4f);
-        return Lit(s, s.light.transform);
+        return Scenes.Lit(s, s.light.transform);
     }
 
     [Fact]
@@ -88,7 +79,7 @@ public class TrackTests : World
         switch_detect sd = Find<switch_detect>("switch_indicator");
         Transform fwd = sd.transform.GetChild(0).GetChild(0), turn = sd.transform.GetChild(0).GetChild(1);
         int[] info = PA.switch_info, paths = PA.paths;
-        (string, string) Shows() { Frames(1); return (Lit(sd, fwd), Lit(sd, turn)); }
+        (string, string) Shows() { Frames(1); return (Scenes.Lit(sd, fwd), Scenes.Lit(sd, turn)); }
 
         System.Array.Fill(paths, -1);
         paths[1] = paths[4] = 5;
