@@ -47,7 +47,7 @@ public static class Program
             $"; switch indicator: forward {Scenes.Lit(sd, fwd)}, turn {Scenes.Lit(sd, turn)}, {(fwd.localScale.z > turn.localScale.z ? "forward" : "turn")} enlarged, no-electricity warning {(GameObject.Find("no_electricity") ? "on" : "off")}");
         string Loops(Component c) => string.Join(", ", c.GetComponentsInChildren<AudioSource>().Where(s => s.loop && s.isPlaying).Select(s => s.clip.name));
         Console.WriteLine($"frame {Host.Frame}: sound: {Loops(AudioManager.AM)}; main train: {Loops(GameObject.Find("Main_train_sound").transform)}; blockers: {string.Join(", ", GameObject.Find("tupiki").GetComponentsInChildren<Blocker>().Where(b => b.audiosource.isPlaying).Select(b => b.name))}; AI trains near: " +
-            string.Join("; ", UnityEngine.Object.FindObjectsOfType<DummyTrain>().Where(d => d.near_main_status).Select(d => $"{d.name} ({Loops(d)})")));
+            string.Join("; ", ai.Where(d => d.near_main_status).Select(d => $"{d.name} ({Loops(d)})")));
         ElectricShock[] poles = UnityEngine.Object.FindObjectsOfType<ElectricShock>(true);
         Console.WriteLine($"frame {Host.Frame}: {poles.Length} electric poles placed, {poles.Count(p => p.gameObject.activeSelf)} shown");
         for (int i = 0; i < 400; i++) Tick();
