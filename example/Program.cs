@@ -33,7 +33,7 @@ public static class Program
         Console.WriteLine($"frame {Host.Frame}: level_1 loaded: {placed} objects in {objects.childCount} cells, {signals} signals; time scale {Time.timeScale}, input {(ctrl.keyboard_input_enabled ? "on" : "off")}");
         for (int i = 0; i < 90; i++) Tick();
         ObjectsGenerator og = objects.GetComponent<ObjectsGenerator>();
-        Console.WriteLine($"frame {Host.Frame}: time {Time.time:0.0} s; main train start point {og.Main_train_start_point} of ({string.Join(", ", og.Main_train_start_points)}), increment {og.Main_train_start_increment}; targets: " +
+        Console.WriteLine($"frame {Host.Frame}: time {Time.time:0.0} s; main train start point {og.Main_train_start_point} of ({string.Join(", ", og.Main_train_start_points)}), increment {og.Main_train_start_increment}, the train standing at {og.maintrain.transform.position} (path point {PathAnalizer.PA.points[og.Main_train_start_point]}); targets: " +
             string.Join("; ", ctrl.targets.Select(t => $"type {t.type} station {t.station} path {t.path}")));
         Console.WriteLine($"frame {Host.Frame}: FPS label \"{Host.GuiText}\" (version, frames a second)");
         Light sun = GameObject.Find("Directional Light").GetComponent<Light>();

@@ -33,6 +33,11 @@ public class MainTrain : MonoBehaviour
     public bool doors_status;
     public int Real_wagon_count;
 
+    void Start()
+    {
+        transform.position = PathAnalizer.PA.points[start_cur];
+    }
+
     /// <summary>
     /// Contact with a charged pole: type 1 adds the positive shock score, -1 the negative one,
     /// each with its bonus sound at the train.

@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 public class LevelTests : World
@@ -45,6 +46,14 @@ public class LevelTests : World
         Assert.Equal((15.5f, 80f, -100f, -100f), (t[3].radius, t[3].strenght_close, t[3].strenght_open, t[3].strenght_open_end));
         Assert.Equal((40f, 25f, 2.5f), (t[4].strenght_open, t[4].strenght_open_end, t[4].min_dist_diff));
         Assert.Equal((10f, 90f, 30f, 20f, 1.5f), (t[5].radius, t[5].strenght_close, t[5].strenght_open, t[5].strenght_open_end, t[5].min_dist_diff));
+
+        // the banner and both dialogs' close buttons, clicked as a player would
+        Transform canvas = GameObject.Find("Canvas").transform;
+        canvas.Find("Panel_Dialog_v2").gameObject.SetActive(true);
+        Assert.False(Advertisment.AD.bannerHidden);
+        foreach (string b in new[] { "Banner", "Panel_Dialog/Button_Close", "Panel_Dialog_v2/Button_Close_v2" }) canvas.Find(b).GetComponent<Button>().onClick.Invoke();
+        Assert.True(Advertisment.AD.bannerHidden);
+        Assert.All(new[] { "Banner", "Panel_Dialog", "Panel_Dialog_v2" }, p => Assert.False(canvas.Find(p).gameObject.activeSelf));
     }
 
     [Fact]
@@ -56,6 +65,8 @@ public class LevelTests : World
         Assert.Equal(new[] { 2, 30 }, og.Main_train_start_points);
         Assert.Equal((2, 1), (og.Main_train_start_point, og.Main_train_start_increment));
         Assert.Equal((2, 30, 1), (og.maintrain.start_cur, og.maintrain.start_points[1], og.maintrain.start_increment));
+        Frames(1);
+        Assert.Equal(PathAnalizer.PA.points[2], GameObject.Find("train").transform.position);
         Assert.Equal(2, controls.CTRL.targets.Length);
     }
 
