@@ -66,9 +66,9 @@ public class train : MonoBehaviour
 
             float h = Vector3.Magnitude(vertices[(curSeg + 1) % vertices.Length] - vertices[curSeg]);
 
-            // Scales the length of the segment by the difference between the two vertex distances
-            // to place the point along the segment.
-            float m = (a - b) / h * (use_dist - b);
+            // Places the point along the segment where the distance from pos, growing from b to a
+            // over its length, reaches use_dist.
+            float m = h / (a - b) * (use_dist - b);
 
 
 
@@ -144,8 +144,8 @@ public class train : MonoBehaviour
 
 
 
-            // An acceleration impulse fades by 0.03 each frame until it is no longer positive.
-            accel -= 0.03f;
+            // An acceleration impulse fades by 0.03 each frame down to zero.
+            accel = Mathf.Max(accel - 0.03f, 0f);
 
         }
 

@@ -19,12 +19,14 @@ public class ComponentTests : World
         Frames(30);
         Assert.InRange(Vector3.Distance(p, car.transform.position), 9f, 10f);
         Assert.Equal(50f, Vector3.Distance(new Vector3(60f, 0f, 60f), car.transform.position), 0.2f); // on the loop
-        Assert.Equal(15f, Vector3.Distance(car.transform.position, follower.position), 0.2f);
+        Assert.Equal(15f, Vector3.Distance(car.transform.position, follower.position), 0.01f);
 
         car.accel = 0.1f;
         Frames(4);
         Assert.Equal(10.22f, car.speed, 3);
         Assert.True(car.accel <= 0);
+        Frames(10); // a spent impulse takes no speed away
+        Assert.Equal(10.22f, car.speed, 3);
     }
 
     [Fact]
