@@ -23,7 +23,7 @@ public class ElectricShockGenerator : MonoBehaviour
 
     void OnDestroy()
     {
-        if (instance != null)
+        if (instance == this)
         {
             instance = null;
         }
@@ -38,9 +38,10 @@ public class ElectricShockGenerator : MonoBehaviour
         {
             instance = this;
         }
-        else if (instance == this)
+        else if (instance != this)
         {
             Destroy(gameObject);
+            return;
         }
 
         ElectricShocks = new GameObject[quantity];
@@ -49,12 +50,12 @@ public class ElectricShockGenerator : MonoBehaviour
         electricity = GameObject.Find("path").GetComponent<PathAnalizer>().electricity;
         switch_point_number = GameObject.Find("path").GetComponent<PathAnalizer>().switch_point_number;
         // Splits the switch points into quantity + 1 equal parts; the random offset of up to 9
-        // points is added on top of each part's start.
+        // points, cut short by the last switch point, is added on top of each part's start.
         step = switch_point_number.Length / (quantity + 1);
 
         for (int i = 0; i < quantity; i++)
         {
-            rnd_step = Random.Range(0, 10);
+            rnd_step = Random.Range(0, Mathf.Min(10, switch_point_number.Length - i * step));
 
             ElectricShocks[i] = Instantiate(obj, new Vector3(0, 0, 0), Quaternion.identity);
             ElectricShocks[i].transform.position = points[switch_point_number[i * step + rnd_step]];
@@ -82,8 +83,9 @@ public class ElectricShockGenerator : MonoBehaviour
         for (int i = 0; i < quantity; i++)
         {
 
-            // The offset here goes up to 29, wider than the range used in Start.
-            rnd_step = Random.Range(0, 30);
+            // The offset here goes up to 29, wider than the range used in Start, and is cut short
+            // by the last switch point the same way.
+            rnd_step = Random.Range(0, Mathf.Min(30, switch_point_number.Length - i * step));
             ElectricShocks[i].transform.position = points[switch_point_number[i * step + rnd_step]];
             if (Advertisment.AD != null && Advertisment.AD.Is_Chinese)
             {

@@ -77,6 +77,10 @@ public class PoleTests : World
         ElectricShock[] poles = Poles();
         Assert.True(poles[0].gameObject.activeSelf);
         Assert.False(poles[3].gameObject.activeSelf);
+
+        // a restart's offset of up to 29 stays within the 40 switch points
+        for (int i = 0; i < 20; i++) Find<ElectricShockGenerator>("ElectricShockGenerator").restart();
+        Assert.False(poles[3].gameObject.activeSelf);
     }
 
     [Fact]

@@ -126,6 +126,7 @@ public static class Mathf
     public static float Cos(float f) => (float)Math.Cos(f);
     public static int CeilToInt(float f) => (int)Math.Ceiling(f);
     public static float Max(float a, float b) => a > b ? a : b;
+    public static int Min(int a, int b) => a < b ? a : b;
     public static float Floor(float f) => (float)Math.Floor(f);
     public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
     public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp(t, 0, 1);
