@@ -43,6 +43,9 @@ public class DummyTrainGenerator : MonoBehaviour
 
     void Awake()
     {
+        // [ExecuteInEditMode] runs Awake in the editor too; trains are made only in play mode.
+        if (!Application.isPlaying)
+            return;
         quantity = 0;
 
         for (int i = 0; i < quantitys.Length; i++)

@@ -50,6 +50,9 @@ public class DummyTrainGenerator_v2 : MonoBehaviour
 
     void Awake()
     {
+        // [ExecuteInEditMode] runs Awake in the editor too; trains are made only in play mode.
+        if (!Application.isPlaying)
+            return;
         // Needs an object named "path" with a PathAnalizer; electricity is read per point, and a
         // value above 0.5 counts as electrified.
         pathanalizer = GameObject.Find("path").GetComponent<PathAnalizer>();
