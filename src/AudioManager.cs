@@ -617,11 +617,10 @@ public class AudioManager : MonoBehaviour //main sound
 
     void Awake()
     {
-        // A second manager destroys the component stored in AM, and this instance does not take
-        // its place.
+        // A second manager destroys itself; AM keeps the first one.
         if (AM != null)
         {
-            Destroy(AM);
+            Destroy(this);
         }
         else
         {
@@ -633,8 +632,8 @@ public class AudioManager : MonoBehaviour //main sound
 
     void OnDestroy()
     {
-        // Clears the static reference without checking which instance is being destroyed.
-        if (AM != null)
+        // Clears the static reference only when the registered manager goes.
+        if (AM == this)
         {
             AM = null;
         }

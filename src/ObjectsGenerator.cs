@@ -31,7 +31,7 @@ public class ObjectsGenerator : MonoBehaviour
 	public int[] Main_train_start_points = new int[1];
 	void OnDestroy()
 	{
-		if (OG != null) OG = null;	
+		if (OG == this) OG = null;	
 	}
 	[System.Serializable]public class Level_textures
 	{
@@ -107,8 +107,8 @@ public class ObjectsGenerator : MonoBehaviour
 			// -250 and z 40 give "-3x0". Here the cell is looked up, not created, so a signal
 			// outside every cell made earlier has no parent.
 			string parentunitname = Mathf.Floor (pos.x / unit).ToString () + "x" + Mathf.Floor (pos.z / unit).ToString ();
-			GameObject parentunit = mainparent.transform.Find (parentunitname).gameObject;
-			g = Instantiate (Resources.Load (name) as GameObject, pos, qr, parentunit.transform);
+			Transform parentunit = mainparent.transform.Find (parentunitname);
+			g = Instantiate (Resources.Load (name) as GameObject, pos, qr, parentunit);
 			g.name = name;
 			g.transform.localScale = scale;
 			if (isse) {
@@ -121,7 +121,7 @@ public class ObjectsGenerator : MonoBehaviour
 				c.increment = int.Parse (predlozhenie [16]);
 				c.path_object = path_object;
 			}
-			g.transform.SetParent (parentunit.transform);
+			g.transform.SetParent (parentunit);
 			stroka = reader.ReadLine ();
             // Yield every 100 entries so the progress bar can redraw.
             if (count % 100 == 0) yield return null; 
@@ -424,8 +424,8 @@ public class ObjectsGenerator : MonoBehaviour
 		for (int x = xmin; x <= xmax; x++) {
 			for (int z = zmin; z <= zmax; z++) {
 				count++;
-				// Terrain fills the bar from 0.68 to about 0.8.
-				slider.value = 0.68f+((float)count/(float)((zmax-zmin)*(xmax-xmin)))*0.12f;
+				// Terrain fills the bar from 0.68 to 0.8.
+				slider.value = 0.68f+((float)count/(float)((zmax-zmin+1)*(xmax-xmin+1)))*0.12f;
 				string name = "terrain/" + Level_name + "/terrain" + x.ToString () + "x" + z.ToString ();
 				g = Resources.Load (name) as GameObject;
 				string unitname;
@@ -451,13 +451,13 @@ public class ObjectsGenerator : MonoBehaviour
 					// TileEnable is added only to cells that got a terrain tile.
 					parentunit.AddComponent<TileEnable> ();
 
-					// A water entry is keyed "!x" + "x" + "z:", and its line must end with a
-					// newline, because the substring runs to the next "\n". Field 1 is the water
-					// height.
+					// A water entry is keyed "!x" + "x" + "z:", and the substring runs to the next
+					// "\n" or the end of the text. Field 1 is the water height.
 					name = "!" + x.ToString () + "x" + z.ToString () + ":";
 					int ii = stroka.IndexOf (name);
 					if (ii != -1) {
 						int iii = stroka.IndexOf ("\n", ii);
+						if (iii == -1) iii = stroka.Length;
 						string[] predlozhenie = stroka.Substring (ii, iii - ii).Split (razd);
 						g = Instantiate (water) as GameObject;
 						// Water is centred in its cell. For example, with unit 100 and x 2, the
@@ -572,8 +572,8 @@ public class ObjectsGenerator : MonoBehaviour
 			scale.Set (float.Parse(predlozhenie [10], CultureInfo.InvariantCulture), float.Parse(predlozhenie [11], CultureInfo.InvariantCulture), float.Parse(predlozhenie [12], CultureInfo.InvariantCulture));
 			qr = Quaternion.LookRotation (N, up);
 			parentunitname = Mathf.Floor (pos.x / unit).ToString () + "x" + Mathf.Floor (pos.z / unit).ToString ();
-			GameObject parentunit =  mainparent.transform.Find (parentunitname).gameObject;
-			particleObj = Instantiate (Resources.Load (name) as GameObject, pos, qr, parentunit.transform);
+			Transform parentunit =  mainparent.transform.Find (parentunitname);
+			particleObj = Instantiate (Resources.Load (name) as GameObject, pos, qr, parentunit);
 			particleObj.name = name;
 			particleObj.transform.localScale = scale;
 			// Only the exact name "semaphore_lights" gets block, path, point and increment. No
@@ -586,7 +586,7 @@ public class ObjectsGenerator : MonoBehaviour
 				c.increment = int.Parse (predlozhenie [16]);
 				c.path_object = path_object;
 			}
-			particleObj.transform.SetParent (parentunit.transform);
+			particleObj.transform.SetParent (parentunit);
 			stroka = reader.ReadLine ();
 		}
 		reader.Close ();
@@ -594,9 +594,9 @@ public class ObjectsGenerator : MonoBehaviour
 
 	void Awake()
 	{
-		// A later instance destroys the registered one and does not register itself. OnDestroy
+		// A later instance destroys itself and loads nothing. OnDestroy of the registered one
 		// clears OG, so the next Awake registers anew.
-		if(OG != null) Destroy(OG);
+		if(OG != null) { Destroy(this); return; }
 		else OG = this;
 		Debug.unityLogger.logEnabled = false;
 		mainparent = GameObject.Find ("objects");

@@ -14,7 +14,8 @@ public partial class controls : MonoBehaviour, IDataPersistence
         // created.
         if (CTRL != null)
         {
-            Destroy(CTRL);
+            Destroy(this);
+            return;
         }
         else
         {

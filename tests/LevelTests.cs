@@ -24,11 +24,20 @@ public class LevelTests : World
         Assert.NotNull(objects.Find("1x0/water_!1x0:"));
         int[][] signals = objects.GetComponentsInChildren<semaphore>().Select(s => new[] { s.block, s.path, s.point, s.increment }).OrderBy(a => a[0]).ToArray();
         Assert.Equal(new[] { new[] { 1, 0, 5, 1 }, new[] { 3, 0, 25, 1 } }, signals);
+        // the post at 530 has no cell to stand in; water's line ends the file with no newline
+        Assert.Contains(Object.FindObjectsOfType<Transform>(), t => t.name == "semaphore_stolb" && t.parent == null);
 
         Assert.Equal(1f, Time.timeScale);
         Assert.True(ctrl.keyboard_input_enabled);
         Assert.True(Advertisment.AD.bannerHidden);
         Assert.Null(GameObject.Find("Panel_Progress"));
+
+        // a second one of each destroys itself
+        new GameObject("controls_2").AddComponent<controls>();
+        ObjectsGenerator og = ObjectsGenerator.OG;
+        new GameObject("objects_2").AddComponent<ObjectsGenerator>();
+        Frames(1);
+        Assert.True(controls.CTRL == ctrl && ctrl && ObjectsGenerator.OG == og && og);
     }
 
     [Fact]

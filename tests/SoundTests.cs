@@ -30,6 +30,11 @@ public class SoundTests : World
         Assert.Equal(0f, Source(am.main_idle_source).volume);
         Assert.Equal(0.72f, Source(am.main_rail_knock).volume, 3);
         Assert.Equal(0.965f, Source(am.main_rail_knock).pitch, 3);
+
+        AudioManager first = am;
+        new GameObject("AudioManager_2").AddComponent<AudioManager>(); // a second one destroys itself
+        Frames(1);
+        Assert.True(am == first && first);
     }
 
     [Fact]
