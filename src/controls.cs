@@ -306,7 +306,7 @@ public partial class controls : MonoBehaviour, IDataPersistence
             int difficulty = GameObject.Find("Freeplay_link").GetComponent<Freeplay_link>().difficulty;
             // Any difficulty other than 0 to 2 leaves the blocker probability at 1 and does not
             // change the train generator.
-            float rand = 1;
+            float blocker_prop = 1;
             switch (difficulty)
             {
                 case 0:
@@ -320,7 +320,7 @@ public partial class controls : MonoBehaviour, IDataPersistence
                     {
                         GameObject.Find("DummyTrainGenerator").GetComponent<DummyTrainGenerator_v2>().propability = difficulty_train_prop_easy;
                     }
-                    rand = difficulty_blocker_prop_easy;
+                    blocker_prop = difficulty_blocker_prop_easy;
                     break;
                 case 1:
                     if (GameObject.Find("DummyTrainGenerator").GetComponent<DummyTrainGenerator>())
@@ -331,7 +331,7 @@ public partial class controls : MonoBehaviour, IDataPersistence
                     {
                         GameObject.Find("DummyTrainGenerator").GetComponent<DummyTrainGenerator_v2>().propability = difficulty_train_prop_medium;
                     }
-                    rand = difficulty_blocker_prop_medium;
+                    blocker_prop = difficulty_blocker_prop_medium;
                     break;
                 case 2:
                     if (GameObject.Find("DummyTrainGenerator").GetComponent<DummyTrainGenerator>())
@@ -342,7 +342,7 @@ public partial class controls : MonoBehaviour, IDataPersistence
                     {
                         GameObject.Find("DummyTrainGenerator").GetComponent<DummyTrainGenerator_v2>().propability = difficulty_train_prop_hard;
                     }
-                    rand = difficulty_blocker_prop_hard;
+                    blocker_prop = difficulty_blocker_prop_hard;
                     break;
             }
 
@@ -358,7 +358,7 @@ public partial class controls : MonoBehaviour, IDataPersistence
                 }
                 else
                 {
-                    bl[i].propability = rand;
+                    bl[i].propability = blocker_prop;
                 }
                 
             }
@@ -369,18 +369,18 @@ public partial class controls : MonoBehaviour, IDataPersistence
                 // the end of the task list; GameObject.Find("none") is then expected to return
                 // null for them.
                 targets_text += "\n11:-1:-1:none\n8:-1:-1:none";
-                int _i = 0;
+                int insert_index = 0;
                 // This loop finds the character index just past the second newline. Example: for
                 // "a\nb\nc" it stops at 4, the start of "c". If the text has fewer than two
                 // newlines, IndexOf returns -1 and the insert point falls back to 0.
                 for (int i = 0; i < 2; i++)
                 {
-                    _i = targets_text.IndexOf("\n", _i) + 1;
+                    insert_index = targets_text.IndexOf("\n", insert_index) + 1;
                 }
                 // The first two lines of the freeplay task text are left in front, and two
                 // placeholder targets with type -100 are inserted after them, so the added entries
                 // sit right after the header and start position data.
-                targets_text = targets_text.Insert(_i, "-100:-1:-1:none\n-100:-1:-1:none\n");
+                targets_text = targets_text.Insert(insert_index, "-100:-1:-1:none\n-100:-1:-1:none\n");
             }
 
             //Time of day
@@ -406,15 +406,15 @@ public partial class controls : MonoBehaviour, IDataPersistence
             // Every field of the header except the last is a start point; the last field is the
             // start increment. Example: for "3:7:9:2" the start points are {3,7,9}, the first
             // start point is 3 and the increment is 2.
-            int[] str_int = new int[first_line.Length - 1];
-            for (int i = 0; i < str_int.Length; i++)
+            int[] start_points = new int[first_line.Length - 1];
+            for (int i = 0; i < start_points.Length; i++)
             {
-                str_int[i] = Int32.Parse(first_line[i]);
+                start_points[i] = Int32.Parse(first_line[i]);
             }
             objgen.Main_train_name = GameObject.Find("Freeplay_link").GetComponent<Freeplay_link>().train;
             objgen.Main_train_color_version = GameObject.Find("Freeplay_link").GetComponent<Freeplay_link>().train_color_version;
             objgen.Main_train_start_point = Int32.Parse(first_line[0]);
-            objgen.Main_train_start_points = str_int;
+            objgen.Main_train_start_points = start_points;
             objgen.Main_train_start_increment = Int32.Parse(first_line[first_line.Length - 1]);
         }
         else
@@ -512,18 +512,18 @@ public partial class controls : MonoBehaviour, IDataPersistence
                 min_dist_diff = float.Parse(m[3], CultureInfo.InvariantCulture);
             }
 
-            int ival = Int32.Parse(value[0]);
+            int type = Int32.Parse(value[0]);
             bool joint = false;
 
             // Type 101 is read as type 1 with the joint flag set.
-            if(ival == 101)
+            if(type == 101)
             {
-                ival = 1;
+                type = 1;
                 joint = true;
             }
 
             // Freeplay targets are shifted down by one index because line 0 is the header.
-            targets[i-offset] = new Targets(ival, Int32.Parse(value[1]), Int32.Parse(value[2]), radius, strenght_close, GameObject.Find(value[3]), value[3], -100f, strenght_open, strenght_open_end, min_dist_diff, joint);
+            targets[i-offset] = new Targets(type, Int32.Parse(value[1]), Int32.Parse(value[2]), radius, strenght_close, GameObject.Find(value[3]), value[3], -100f, strenght_open, strenght_open_end, min_dist_diff, joint);
         }
 
         // User prefs are loaded after the tasks are parsed and before the night and depth settings
