@@ -70,11 +70,11 @@ public class DummyTrainGenerator_v2 : MonoBehaviour
 
         // Seeds the generator so the slot layout below repeats for the same seed.
         Random.seed = seed;
-        bool decrease_quantity = true;
+        bool increase_quantity = true;
         // Adds slots until there are enough electrified slots for all electric trains plus the
         // not_electric_on_electric_path share of the others, and enough plain slots for the rest.
         // Example: 10 electric, 10 plain, share 0.3 needs 13 electrified slots and 7 plain ones.
-        while (decrease_quantity)
+        while (increase_quantity)
         {
             // step shrinks as quantity grows, so slot positions move and both counts are taken
             // again on every pass.
@@ -90,19 +90,19 @@ public class DummyTrainGenerator_v2 : MonoBehaviour
                     quantity_of_not_electric_on_path++;
             }
 
-            decrease_quantity = false;
+            increase_quantity = false;
 
             if (quantity_of_electric_on_path < quantity_of_electric + quantity_of_not_electric * not_electric_on_electric_path)
             {
                 // Each increase is the shortfall scaled by quantity_mult, plus one, so every pass
                 // adds at least one slot.
                 quantity += (int)((quantity_of_electric + quantity_of_not_electric * not_electric_on_electric_path) * quantity_mult - quantity_of_electric_on_path) + 1;
-                decrease_quantity = true;
+                increase_quantity = true;
             }
             if (quantity_of_not_electric_on_path < quantity_of_not_electric * (1.0f - not_electric_on_electric_path))
             {
                 quantity += (int)(quantity_of_not_electric * (1.0f - not_electric_on_electric_path) * quantity_mult - quantity_of_not_electric_on_path) + 1;
-                decrease_quantity = true;
+                increase_quantity = true;
             }
         }
 
@@ -261,8 +261,8 @@ public class DummyTrainGenerator_v2 : MonoBehaviour
                 quantity_of_not_electric += trains[i].quantity;
         }
         
-        bool decrease_quantity = true;
-        while (decrease_quantity)
+        bool increase_quantity = true;
+        while (increase_quantity)
         {
             step = points_in_main_line / quantity;
 
@@ -276,17 +276,17 @@ public class DummyTrainGenerator_v2 : MonoBehaviour
                     quantity_of_not_electric_on_path++;
             }
 
-            decrease_quantity = false;
+            increase_quantity = false;
 
             if (quantity_of_electric_on_path < quantity_of_electric + quantity_of_not_electric * not_electric_on_electric_path)
             {
                 quantity += (int)((quantity_of_electric + quantity_of_not_electric * not_electric_on_electric_path) * quantity_mult - quantity_of_electric_on_path) + 1;
-                decrease_quantity = true;
+                increase_quantity = true;
             }
             if (quantity_of_not_electric_on_path < quantity_of_not_electric * (1.0f - not_electric_on_electric_path))
             {
                 quantity += (int)(quantity_of_not_electric * (1.0f - not_electric_on_electric_path) * quantity_mult - quantity_of_not_electric_on_path) + 1;
-                decrease_quantity = true;
+                increase_quantity = true;
             }
         }
 

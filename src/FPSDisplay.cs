@@ -20,15 +20,14 @@ public class FPSDisplay : MonoBehaviour
                 return;
             }
         }
-        float scale = 0f;
         version = PlayerPrefs.GetFloat("Version");
-        int leftCorner = Screen.width;
-        int hight = Screen.height;
+        int width = Screen.width;
+        int height = Screen.height;
         // The label starts at 1/42 of the screen width and is 2% of the screen height tall.
-        rect = new Rect(leftCorner / (42f - scale), 0, leftCorner, hight * 2 / 100);
+        rect = new Rect(width / 42f, 0, width, height * 2 / 100);
         style = new GUIStyle();
         style.alignment = TextAnchor.UpperLeft;
-        style.fontSize = hight * 2 / 100;
+        style.fontSize = height * 2 / 100;
         style.normal.textColor = new Color(1f, 0.5f, 0.5f, 1f);
     }
 

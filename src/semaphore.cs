@@ -91,10 +91,10 @@ public class semaphore : MonoBehaviour
 
         // The block and path just before this signal are fixed at start, so the signal can tell
         // whether the train asking for the route is already standing behind it.
-        int pre_poinr = pathanalizer.get_prev_point(point, increment);
+        int prev_point = pathanalizer.get_prev_point(point, increment);
 
-        prev_block = pathanalizer.points_block[pre_poinr];
-        prev_path = pathanalizer.points_path[pre_poinr];
+        prev_block = pathanalizer.points_block[prev_point];
+        prev_path = pathanalizer.points_path[prev_point];
 
         lightPos = light.transform.localPosition;
 

@@ -9,11 +9,11 @@ public class touch : MonoBehaviour
 
     {
 
-        int ints = Input.touchCount;
+        int count = Input.touchCount;
 
-        if (ints > 0)
+        if (count > 0)
         {
-            for (int i = 0; i < ints; i++)
+            for (int i = 0; i < count; i++)
             {
 
 
