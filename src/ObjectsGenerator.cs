@@ -430,7 +430,7 @@ public class ObjectsGenerator : MonoBehaviour
 				g = Resources.Load (name) as GameObject;
 				string unitname;
 				if (g) {
-					GameObject instantiatedObject = Instantiate(g) as GameObject;
+					GameObject instantiatedObject = Instantiate(g);
 					instantiatedObject.name = instantiatedObject.name.Replace("(Clone)", string.Empty);
 					// The prefab name "terrainAxB" gives cell name "AxB", which matches the cell
 					// names used for scenery.
@@ -459,7 +459,7 @@ public class ObjectsGenerator : MonoBehaviour
 						int iii = stroka.IndexOf ("\n", ii);
 						if (iii == -1) iii = stroka.Length;
 						string[] predlozhenie = stroka.Substring (ii, iii - ii).Split (razd);
-						g = Instantiate (water) as GameObject;
+						g = Instantiate (water);
 						// Water is centred in its cell. For example, with unit 100 and x 2, the
 						// centre x is 250.
 						pos.Set (unit*x+unit*0.5f, float.Parse (predlozhenie [1], CultureInfo.InvariantCulture), unit*z+unit*0.5f);
