@@ -143,7 +143,7 @@ public static class Scenes
         Components();
     }
 
-    // The small components (J12): cars and a runner on the "path" prefab's mesh, a turret on
+    // The small components: cars and a runner on the "path" prefab's mesh, a turret on
     // the lead car aiming at the runner, a highlight line, the FPS label, focus image and tap log.
     static void Components()
     {
